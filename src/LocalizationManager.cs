@@ -30,14 +30,14 @@ namespace MyPaperVoc_IV
             {
                 Logger.Log("Using tranlation for language " + language, Logger.LogType.Information);
                 _translations = JsonConvert.DeserializeObject<Dictionary<string, string>>(File.ReadAllText(langFilePath));
-                // Set only when the file exists; on fallback the previous value stays, so it can
-                // disagree with the loaded translations.
+                // Names the language actually loaded; the fallback below sets "en".
                 CurrentLanguage = language;
             }
             else
             {
                 Logger.Log("Using default tranlations", Logger.LogType.Information);
                 _translations = _defaultTranslations;
+                CurrentLanguage = "en";
             }
 
             // A JSON "null" document yields null here; TranslationSource then keeps its earlier
